@@ -20,7 +20,6 @@ namespace Xadvertisement
         public Banner1()
         {
             InitializeComponent();
-            // A later Speed change takes effect only after the next pause.
             timer1.Interval=interval;
             delay=0;
             currentAlpha=255;
@@ -62,6 +61,8 @@ namespace Xadvertisement
             set
             {
                 interval = value;
+                if(timer1.Interval!=wait)
+                timer1.Interval=interval;
             }
         }
 

@@ -107,6 +107,23 @@ namespace Xadvertisement.Tests
             Assert.True(Middle(frames[count]).G > Middle(frames[count]).B);
         }
 
+        [Fact]
+        public void SpeedAppliesToTheNextStepButNotToAPause()
+        {
+            banner.Posters = Posters(Color.Red);
+            banner.Wait = 60000;
+            banner.Speed = 50000;
+            banner.Start = true;
+            Pump(() => false, 1000);
+            Assert.Empty(frames);
+            banner.Speed = 10;
+            Assert.True(Pump(() => frames.Count == 17));
+            banner.Speed = 20;
+            Pump(() => false, 300);
+            Assert.Equal(17, frames.Count);
+            Assert.True(banner.Visible);
+        }
+
         private static Image[] Posters(params Color[] colors)
         {
             Image[] posters = new Image[colors.Length];
