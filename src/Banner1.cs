@@ -117,9 +117,14 @@ namespace Xadvertisement
                 // in each fade.
                 if(currentAlpha>100)
                 g.DrawString(title,titleFont,Brushes.Black,0,0);
-                g.FillRectangle(new SolidBrush(Color.FromArgb(currentAlpha,255,255,255)),0,0,Width,Height);
+                SolidBrush overlay=new SolidBrush(Color.FromArgb(currentAlpha,255,255,255));
+                g.FillRectangle(overlay,0,0,Width,Height);
+                overlay.Dispose();
                 g.Dispose();
+                Image previous=BackgroundImage;
                 BackgroundImage = bmp;
+                if(previous!=null)
+                previous.Dispose();
                 
                 // Catches the last fade step for either start value (0 or 11) and holds the poster
                 // fully shown during the pause.

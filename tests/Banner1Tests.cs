@@ -18,7 +18,7 @@ namespace Xadvertisement.Tests
             banner.Size = new Size(120, 40);
             banner.Speed = 10;
             banner.Wait = 30;
-            banner.BackgroundImageChanged += (s, e) => frames.Add((Bitmap)banner.BackgroundImage);
+            banner.BackgroundImageChanged += (s, e) => frames.Add(new Bitmap(banner.BackgroundImage));
             form.Controls.Add(banner);
             form.Show();
         }
@@ -31,9 +31,12 @@ namespace Xadvertisement.Tests
         [Fact]
         public void SlideshowFadesInEachPosterInTurn()
         {
+            Image first = null;
+            banner.BackgroundImageChanged += (s, e) => first = first ?? banner.BackgroundImage;
             banner.Posters = Posters(Color.Red, Color.Blue);
             banner.Start = true;
             Assert.True(Pump(() => frames.Count >= 34));
+            Assert.Throws<ArgumentException>(() => first.Width);
             for (int i = 0; i < 34; i++)
             {
                 Assert.Equal(i < 17, Middle(frames[i]).R > Middle(frames[i]).B);
