@@ -11,7 +11,7 @@ namespace Xadvertisement
         private Font titleFont = new Font("Tahoma",9,FontStyle.Regular);
         private int currentIndex;
         private String title="Advertisement";
-        private int delay;//delay before hide
+        private int delay;//ticks to wait before the next fade step
         private int wait;
         private bool isHidden=false;
         private bool isbusy=false;
@@ -108,7 +108,7 @@ namespace Xadvertisement
             if(posters!=null && posters.Length!=0)
             {
                 // The byte wraps: the first poster fades 255→240…→0 in 17 ticks, and the next
-                // starts at 0-15 = 241, reaching 11 after 16 ticks.
+                // starts at 0-15 = 241, reaching 1 after 16 more ticks.
                 currentAlpha -=15;
                 Bitmap bmp=new Bitmap(Width, Height);
                 Graphics g=Graphics.FromImage(bmp);
@@ -126,7 +126,7 @@ namespace Xadvertisement
                 if(previous!=null)
                 previous.Dispose();
                 
-                // Catches the last fade step for either start value (0 or 11) and holds the poster
+                // Catches the last fade step for either end value (0 or 1) and holds the poster
                 // fully shown during the pause.
                 if(currentAlpha>=0 && currentAlpha<=14)
                 {
